@@ -18,10 +18,10 @@ public class CheckLevelAvaiable : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        //si ya hemos completado el nivel(nº escena != a las que tenemos) !=0 
-        button.interactable = PlayerPrefs.GetInt("UnlockLevel2", 0) != 0 ? true : false;
+        // Level 2 is open once RoundsManager.LoadNextLevel has stored LastLevelUnlocked 2 or more.
+        button.interactable = PlayerPrefs.GetInt("LastLevelUnlocked", 1) >= 2 ? true : false;
         // The trigger is also switched off so pointer events do nothing on a locked level.
-        eventTrigger.enabled = PlayerPrefs.GetInt("UnlockLevel2", 0) != 0 ? true : false;
+        eventTrigger.enabled = PlayerPrefs.GetInt("LastLevelUnlocked", 1) >= 2 ? true : false;
     }
 
 }
