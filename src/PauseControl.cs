@@ -43,6 +43,8 @@ public class PauseControl : MonoBehaviour
     }
     public void MainMenu()
     {
+        // The menu has no PauseControl to restart time, and its Start button waits on scaled time.
+        Time.timeScale = 1f;
         SceneManager.LoadScene("MainMenu"); 
     }
     private void AllowPlayerActions()
