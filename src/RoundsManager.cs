@@ -115,11 +115,11 @@ public class RoundsManager : MonoBehaviour
     }
     private void LoadNextLevel()
     {
-        // Unlocks and loads the next build index while the stored unlock stays below the scene
-        // count; otherwise returns to scene 0.
-        if (PlayerPrefs.GetInt("LastLevelUnlocked", 1) < SceneManager.sceneCountInBuildSettings)
+        // Unlocks and loads the next build index while one follows this level; otherwise returns
+        // to scene 0.
+        var sceneIndex = SceneManager.GetActiveScene().buildIndex;
+        if (sceneIndex + 1 < SceneManager.sceneCountInBuildSettings)
         {
-            var sceneIndex = SceneManager.GetActiveScene().buildIndex;
             PlayerPrefs.SetInt("LastLevelUnlocked", sceneIndex + 1);
             SceneManager.LoadScene(sceneIndex + 1);
         }
