@@ -10,7 +10,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string objectName;
+        public virtual string name { get => objectName; set => objectName = value; }
         internal bool destroyed;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -78,7 +79,6 @@ namespace UnityEngine
                     if (GetComponent(r.type) == null) AddComponent(r.type, true);
             var c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
-            c.name = name;
             // A new component's serialized lists, arrays and events are empty, never null.
             foreach (var f in Engine.SerializedFields(type))
                 if (f.GetValue(c) == null && (f.FieldType.IsArray || typeof(IList).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)))
@@ -117,6 +117,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
         public bool CompareTag(string tag) => gameObject.tag == tag;
