@@ -32,7 +32,7 @@ public static class Scenes
         dust = Make("Dust");
         dust.AddComponent<DestroyInTime>().TimeToDestroy = 1;
 
-        valiant = Enemy("Valiant", global::Enemy.BehaviourType.Valiant, 2, 1);
+        valiant = Enemy("Valiant", global::Enemy.BehaviourType.Valiant, 3, 1);
         runner = Enemy("Runner", global::Enemy.BehaviourType.Runner, 1, 1.5f);
         guardian = Enemy("Guardian", global::Enemy.BehaviourType.Guardian, 3, 0.8f);
         queen = Enemy("Queen", global::Enemy.BehaviourType.Valiant, 4, 0.6f);
@@ -96,7 +96,7 @@ public static class Scenes
         root.GetComponent<NavigateToTransform>().With("animator", animator);
         root.AddComponent<Sight>();
         root.AddComponent<TargetWithLifeThatNotifies>().Life = life;
-        Circle(root, 0.3f);
+        Circle(root, 0.5f);
         return root;
     }
 
