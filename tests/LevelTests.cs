@@ -1,0 +1,70 @@
+using System.Linq;
+using FMODUnity;
+using NavMeshPlus.Components;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+public class LevelTests
+{
+    [Fact]
+    public void RoundsSpawnTheirWavesAndPlayTheLayersThenTheNextLevelThenTheMenu()
+    {
+        Play.Level1();
+        Assert.Equal(new[] { "Valiant (7, 0)" }, Spawns.During(2.6f));
+        Assert.Contains("Ronda=EnRonda UnmuteTrack2=0 UnmuteTrack3=0", Play.Do("show"));
+        Play.ShootEnemies();
+        Assert.Contains("Ronda=Reposo", Play.Do("wait 3.1", "click Close1"));
+        Assert.Equal(new[] { "Runner (0, 5)", "Guardian (-7, 0)" }, Spawns.During(4.2f));
+        Assert.Contains("Ronda=EnRonda UnmuteTrack2=1 UnmuteTrack3=0", Play.Do("show"));
+        Play.ShootEnemies();
+        Play.Do("wait 3.1");
+        Assert.Equal(new[] { "Valiant (0, -5)", "Runner (7, 0)" }, Spawns.During(4.2f));
+        Assert.Contains("UnmuteTrack3=1", Play.Do("show"));
+        Play.ShootEnemies();
+
+        Assert.StartsWith("[Level1", Play.Do("wait 7.9"));
+        Assert.StartsWith("[Level2", Play.Do("wait 0.3"));
+        Assert.Equal(2, PlayerPrefs.GetInt("LastLevelUnlocked", 1));
+        for (int round = 0; round < 3; round++)
+        {
+            Assert.NotEmpty(Spawns.During(4.2f));
+            Play.ShootEnemies();
+            Play.Do("wait 3.1");
+        }
+        Assert.StartsWith("[MainMenu", Play.Do("wait 5.2"));
+    }
+
+    [Fact]
+    public void EnemiesWalkToTheTowerTurnToPlantsInSightAttackAndDie()
+    {
+        Play.Level1("root", "wait 1", "unroot", "plant", "move 1 0", "place", "move 0 0", "wait 2");
+        var valiant = Play.Tagged("Enemy").Single();
+        var goal = valiant.GetComponent<NavigateToTransform>();
+        Assert.Equal("TowerRight", goal.transformGoTo.name);
+        Play.Do("wait 3.5");
+        Assert.Equal("Melee(Clone)", goal.transformGoTo.name);
+        Play.Do("wait 2");
+        Assert.Equal(2, Play.Life(Play.Tagged("Plant").Single()));
+
+        // The spikes kill it: it hides at once and is gone 3 s later.
+        while (valiant.GetComponentInChildren<SpriteRenderer>().enabled) Play.Do("wait 0.02");
+        Assert.Equal(0, Play.Life(valiant));
+        Play.Do("wait 2.9");
+        Assert.True(valiant);
+        Play.Do("wait 0.2");
+        Assert.False(valiant);
+    }
+
+    [Fact]
+    public void GuardianKeepsToTheTower()
+    {
+        Play.Level1("root", "wait 2", "unroot", "prev", "plant", "move -1 0", "place", "move 0 0", "wait 3");
+        Play.ShootEnemies();
+        Play.Do("wait 3.1", "click Close1", "wait 4.1");
+        var guardian = Play.Tagged("Enemy").Single(e => e.name == "Guardian(Clone)");
+        Play.Do("wait 5");
+        Assert.InRange(Vector2.Distance(guardian.transform.position, Play.Tagged("Plant").Single().transform.position), 0, 3);
+        Assert.Equal("TowerLeft", guardian.GetComponent<NavigateToTransform>().transformGoTo.name);
+    }
+}
