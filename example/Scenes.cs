@@ -38,7 +38,7 @@ public static class Scenes
         queen = Enemy("Queen", global::Enemy.BehaviourType.Valiant, 4, 0.6f);
         var corrosion = Make("Corrosion", queen.transform);
         corrosion.AddComponent<QueenCorrosion>();
-        Circle(corrosion, 1.5f, true);
+        Circle(corrosion, 2.5f, true);
 
         melee = Plant("Melee", out var ally);
         ally.AddComponent<MeleeAlly>().With("particleDust", dust);

@@ -67,4 +67,54 @@ public class LevelTests
         Assert.InRange(Vector2.Distance(guardian.transform.position, Play.Tagged("Plant").Single().transform.position), 0, 3);
         Assert.Equal("TowerLeft", guardian.GetComponent<NavigateToTransform>().transformGoTo.name);
     }
+
+    [Fact]
+    public void TowerDamageLowersItsBarAndAtZeroTheLevelReloads()
+    {
+        Assert.Contains("tower 0.70", Play.Level1("move -1 0", "wait 0.5", "move 0 0", "wait 10"));
+        var tower = Play.Tagged("Tower").Single();
+        Assert.Equal(7, Play.Life(tower));
+        Play.Until(() => !tower);
+        string line = Play.Do("wait 0.02");
+        Assert.Contains("[Level1", line);
+        Assert.Contains("tower 1.00", line);
+        Assert.Contains("panels TutorialPanel0", line);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndBlocksActionsUntilHalfASecondAfterResume()
+    {
+        string line = Play.Level1("click Pause", "root", "wait 1");
+        Assert.Contains("paused] | player (0, -1.75) | mana 0.00", line);
+        Assert.Contains("panels PausePanel,PausePanel2 |", line);
+        line = Play.Do("click Resume", "root", "wait 0.5");
+        Assert.Contains("mana 0.00", line);
+        Assert.Contains("panels  |", line);
+        Assert.Contains("mana 0.13", Play.Do("root", "wait 0.5"));
+        Assert.Contains("panels TutorialPanel0", Play.Do("unroot", "click Pause", "click Reload", "wait 0.02"));
+    }
+
+    [Fact]
+    public void TutorialPanelsShowAtTheStartAndAfterEachRoundAndPause()
+    {
+        string line = Play.Menu("key return", "wait 1", "root", "wait 1");
+        Assert.Contains("paused] | player (0, -1.75) | mana 0.00", line);
+        Assert.Contains("panels TutorialPanel0 |", line);
+        Assert.Contains("mana 0.27", Play.Do("click Close0", "wait 0.5", "root", "wait 1"));
+        Play.Do("unroot", "wait 2");
+        Play.ShootEnemies();
+        line = Play.Do("wait 3.1");
+        Assert.Contains("paused]", line);
+        Assert.Contains("panels TutorialPanel1 |", line);
+    }
+
+    [Fact]
+    public void NavmeshIsRebuiltAboutOnceASecond()
+    {
+        Play.Level1();
+        var surface = Object.FindObjectOfType<NavMeshSurface>();
+        int before = surface.rebuilds;
+        Play.Do("wait 3.1");
+        Assert.Equal(before + 3, surface.rebuilds);
+    }
 }

@@ -27,6 +27,15 @@ static class Play
     public static GameObject[] Tagged(string tag) => SceneManager.GetActiveScene().GetRootGameObjects()
         .SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(g => g.tag == tag).ToArray();
 
+    public static GameObject Named(string name) => SceneManager.GetActiveScene().GetRootGameObjects().LastOrDefault(g => g.name == name);
+
+    /// <summary>Lets frames run until the condition holds, at most 20 s.</summary>
+    public static void Until(Func<bool> condition)
+    {
+        for (int frame = 0; frame < 1000 && !condition(); frame++) Do("wait 0.02");
+        Assert.True(condition());
+    }
+
     public static float Life(GameObject g) => g.GetComponentInChildren<TargetWithLife>().Life;
 
     public static void ShootEnemies()
