@@ -57,17 +57,17 @@ public class MenuTests
         RuntimeManager.GetBus("bus:/").getVolume(out float master);
         Assert.Equal(20, master);
         Play.Do("click Settings");
-        Assert.Equal(50, Object.FindObjectOfType<OnEnableAudioManager>().sliderMusic.value);
+        Assert.Equal(20, Object.FindObjectOfType<OnEnableAudioManager>().sliderMaster.value);
     }
 
     [Fact]
     public void VideoPanelShowsTheSavedChoices()
     {
         Play.Menu();
-        PlayerPrefs.SetInt("Quality", 0);
+        PlayerPrefs.SetInt("Quality", 1);
         PlayerPrefs.SetInt("Resolution", 3);
         Play.Do("wait 0.1", "click Settings");
         var video = Object.FindObjectOfType<OnEnableVideoManager>();
-        Assert.Equal(new[] { 0, 1, 3 }, new[] { video.dropQuality.value, video.dropScreen.value, video.dropResolution.value });
+        Assert.Equal(new[] { 1, 1, 3 }, new[] { video.dropQuality.value, video.dropScreen.value, video.dropResolution.value });
     }
 }
