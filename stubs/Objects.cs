@@ -189,7 +189,7 @@ namespace UnityEngine
             set => local = parentTransform == null ? value : value - parentTransform.position;
         }
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform p)
         {
