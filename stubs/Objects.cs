@@ -84,7 +84,7 @@ namespace UnityEngine
                 if (f.GetValue(c) == null && (f.FieldType.IsArray || typeof(IList).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)))
                     f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             components.Add(c);
-            if (awake && activeInHierarchy) Engine.Wake(this, c);
+            if (awake && activeInHierarchy) Engine.Wake(c);
             return c;
         }
 

@@ -11,15 +11,15 @@ public class LevelTests
     public void RoundsSpawnTheirWavesAndPlayTheLayersThenTheNextLevelThenTheMenu()
     {
         Play.Level1();
-        Assert.Equal(new[] { "Valiant (7, 0)" }, Spawns.During(2.6f));
+        Assert.Equal(new[] { "Valiant (7, 0)" }, Play.Spawned(2.6f));
         Assert.Contains("Ronda=EnRonda UnmuteTrack2=0 UnmuteTrack3=0", Play.Do("show"));
         Play.ShootEnemies();
         Assert.Contains("Ronda=Reposo", Play.Do("wait 3.1", "click Close1"));
-        Assert.Equal(new[] { "Runner (0, 5)", "Guardian (-7, 0)" }, Spawns.During(4.2f));
+        Assert.Equal(new[] { "Runner (0, 5)", "Guardian (-7, 0)" }, Play.Spawned(4.2f));
         Assert.Contains("Ronda=EnRonda UnmuteTrack2=1 UnmuteTrack3=0", Play.Do("show"));
         Play.ShootEnemies();
         Play.Do("wait 3.1");
-        Assert.Equal(new[] { "Valiant (0, -5)", "Runner (7, 0)" }, Spawns.During(4.2f));
+        Assert.Equal(new[] { "Valiant (0, -5)", "Runner (7, 0)" }, Play.Spawned(4.2f));
         Assert.Contains("UnmuteTrack3=1", Play.Do("show"));
         Play.ShootEnemies();
 
@@ -28,7 +28,7 @@ public class LevelTests
         Assert.Equal(2, PlayerPrefs.GetInt("LastLevelUnlocked", 1));
         for (int round = 0; round < 3; round++)
         {
-            Assert.NotEmpty(Spawns.During(4.2f));
+            Assert.NotEmpty(Play.Spawned(4.2f));
             Play.ShootEnemies();
             Play.Do("wait 3.1");
         }

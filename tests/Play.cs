@@ -20,7 +20,11 @@ static class Play
     }
 
     /// <summary>Level1 from the menu, its first tutorial panel closed.</summary>
-    public static string Level1(params string[] commands) => Menu("key return", "wait 1", "click Close0", "wait 0.5").Length > 0 ? Do(commands) : null;
+    public static string Level1(params string[] commands)
+    {
+        Menu("key return", "wait 1", "click Close0", "wait 0.5");
+        return Do(commands);
+    }
 
     public static string Do(params string[] commands) => commands.Aggregate(Game.Show(), (line, command) => Game.Do(command));
 
@@ -42,19 +46,16 @@ static class Play
     {
         foreach (var enemy in Tagged("Enemy")) enemy.GetComponent<TargetBase>().NotifyShot(99);
     }
-}
 
-static class Spawns
-{
     /// <summary>Runs the seconds frame by frame; gives each new enemy with where it appeared.</summary>
-    public static string[] During(float seconds)
+    public static string[] Spawned(float seconds)
     {
-        var seen = Play.Tagged("Enemy").ToHashSet();
+        var seen = Tagged("Enemy").ToHashSet();
         var spawned = new System.Collections.Generic.List<string>();
         for (int frame = 0; frame < seconds * 50; frame++)
         {
-            Play.Do("wait 0.02");
-            spawned.AddRange(Play.Tagged("Enemy").Where(seen.Add).Select(e => e.name.Replace("(Clone)", " ") + (Vector2)e.transform.position));
+            Do("wait 0.02");
+            spawned.AddRange(Tagged("Enemy").Where(seen.Add).Select(e => e.name.Replace("(Clone)", " ") + (Vector2)e.transform.position));
         }
         return spawned.ToArray();
     }
