@@ -46,8 +46,9 @@ public class AudioManager : MonoBehaviour
     }
     public void SetEffectsVolume(float percentage)
     {
-        // Converts a percentage to decibels: 100 gives 0 dB and 80 gives about -1.9 dB.
-        float dB = 20f * Mathf.Log10(percentage / 100f);
+        // Converts a percentage to decibels: 100 gives 0 dB and 80 gives about -1.9 dB; 0 gives the
+        // mixer's silence, -80 dB.
+        float dB = percentage > 0 ? 20f * Mathf.Log10(percentage / 100f) : -80f;
         masterMixer.SetFloat("EffectsParam", dB);
 
         PlayerPrefs.SetFloat("EffectsVolume", percentage);
@@ -56,7 +57,7 @@ public class AudioManager : MonoBehaviour
 
     public void SetMusicVolume(float percentage)
     {
-        float dB = 20f * Mathf.Log10(percentage / 100f);
+        float dB = percentage > 0 ? 20f * Mathf.Log10(percentage / 100f) : -80f;
         masterMixer.SetFloat("MusicParam", dB);
 
         PlayerPrefs.SetFloat("MusicVolume", percentage);

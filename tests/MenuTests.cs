@@ -52,6 +52,9 @@ public class MenuTests
         Assert.Equal(-6.02f, dB, 2);
         Object.FindObjectOfType<AudioManager>().masterMixer.GetFloat("EffectsParam", out dB);
         Assert.Equal(-1.94f, dB, 2);
+        Play.Do("slide Effects 0");
+        Object.FindObjectOfType<AudioManager>().masterMixer.GetFloat("EffectsParam", out dB);
+        Assert.Equal(-80, dB);
 
         Game.Start();
         RuntimeManager.GetBus("bus:/").getVolume(out float master);
