@@ -175,13 +175,13 @@ public class Enemy : MonoBehaviour, TargetWithLifeThatNotifies.IDeathNotifiable
     }
 
     /// <summary>
-    /// Called from the attack animation; hits the chosen ally, else the tower.
+    /// Called from the attack animation; hits the chosen ally when in reach, else the tower.
     /// </summary>
     public void Attack() // Animation callback
     {
         TargetBase target = null;
 
-        if (currentTarget)
+        if (currentTarget && IsInAttackRange())
             target = currentTarget.GetComponentInChildren<TargetBase>();
         else if (Tower != null && Tower.GetComponent<TargetBase>())
             target = Tower.GetComponent<TargetBase>();

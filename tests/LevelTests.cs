@@ -57,6 +57,19 @@ public class LevelTests
     }
 
     [Fact]
+    public void RunnerAtTheTowerHitsTheTowerNotAPlantOutOfReach()
+    {
+        Play.Level1("root", "wait 2", "unroot", "wait 2");
+        Play.ShootEnemies();
+        Play.Do("wait 3.1", "click Close1", "move 1 0", "wait 0.4", "move 0 0", "wait 5.1");
+        // The melee plant stands 2.5 units from the Runner at the tower: in its sight, out of reach.
+        Play.Do("move 0 1", "wait 0.44", "move 0 0", "plant", "move 0 1", "place", "move 0 -1", "wait 0.44", "move 0 0");
+        var melee = Play.Tagged("Plant").Single();
+        Assert.Contains("tower 0.60", Play.Do("wait 3"));
+        Assert.Equal(3, Play.Life(melee));
+    }
+
+    [Fact]
     public void GuardianKeepsToTheTower()
     {
         Play.Level1("root", "wait 2", "unroot", "prev", "plant", "move -1 0", "place", "move 0 0", "wait 3");
