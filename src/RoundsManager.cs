@@ -87,10 +87,11 @@ public class RoundsManager : MonoBehaviour
         }
         else if (currentRound >= rounds.Length)
         {
-            // Runs every frame once rounds are done, so the event fires and the load is scheduled
-            // again each frame.
+            // Runs once when rounds are done: -1 leaves both branches, so the event fires and the
+            // load is scheduled only once.
             AllRoundsFinished.Invoke();
             Invoke(nameof(LoadNextLevel), 5.0f);
+            currentRound = -1;
         }
     }
 

@@ -22,8 +22,11 @@ public class LevelTests
         Assert.Equal(new[] { "Valiant (0, -5)", "Runner (7, 0)" }, Play.Spawned(4.2f));
         Assert.Contains("UnmuteTrack3=1", Play.Do("show"));
         Play.ShootEnemies();
+        int finished = 0;
+        RoundsManager.instance.AllRoundsFinished.AddListener(() => finished++);
 
         Assert.StartsWith("[Level1", Play.Do("wait 7.9"));
+        Assert.Equal(1, finished);
         Assert.StartsWith("[Level2", Play.Do("wait 0.3"));
         Assert.Equal(2, PlayerPrefs.GetInt("LastLevelUnlocked", 1));
         for (int round = 0; round < 3; round++)
