@@ -87,8 +87,9 @@ public class RangeAlly : BaseAlly, TargetWithLifeThatNotifies.IDeathNotifiable
             Quaternion direction = Quaternion.FromToRotation(Vector2.up, dir);
             Quaternion direction2 = Quaternion.FromToRotation(Vector3.forward, dir);
             // Only the latest projectile and fake attack are tracked; a new shot replaces both
-            // references.
+            // references and removes the previous fake attack.
             CurrentProjectile = Instantiate(Projectile, ShootPoint.position, direction);
+            Destroy(CurrentFakeAttack);
             CurrentFakeAttack = Instantiate(FakeAttack, ShootPoint.position, direction2);
             FMODUnity.RuntimeManager.PlayOneShot("event:/Foley/PlantShoot", default(Vector3)); 
             if (CurrentProjectile)

@@ -47,6 +47,7 @@ public class AllyTests
         float shot = Time.time;
         Play.Until(() => !projectile || Play.Do("show").Contains("TutorialPanel1") && Play.Do("click Close1") == null);
         Assert.InRange(Time.time - shot, 2.9f, 3.1f);
+        Assert.Single(Play.Tagged("Untagged"), g => g.name == "FakeAttack(Clone)");
     }
 
     [Fact]
