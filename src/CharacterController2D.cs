@@ -127,9 +127,8 @@ public class CharacterController2D : MonoBehaviour
                 cur_mana = System.Math.Min(max_mana, cur_mana);
                 break;
             case Action.PLANTING:
-                // This local hides the field of the same name, so the attack direction is never
-                // updated from here.
-                Vector2Int direction = Vector2Int.zero;
+                // Writes the field, so the next attack aims at the last planting cell.
+                direction = Vector2Int.zero;
 
                 if (usingMouse) {
                 // Mouse aim points from the player toward the cursor; otherwise the last movement
@@ -319,8 +318,7 @@ public class CharacterController2D : MonoBehaviour
         atk_cooldown_cur = atk_cooldown;
         cur_mana -= atk_cost;
 
-        // Uses the direction field, which planting never writes, so this always centres on the
-        // cell it holds.
+        // Centres on the cell one step along the direction last aimed while planting.
         Vector3 atkPosition = grid.GetCellCenterWorld(grid.WorldToCell(this.transform.position) + new Vector3Int(direction.x, direction.y, 0));
 
         // Radius is two cell widths; every tagged enemy there is both slowed and damaged, and
