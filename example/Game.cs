@@ -81,7 +81,7 @@ public static class Game
     static InputAction.CallbackContext Context(InputActionPhase phase, object value = null, string device = "Keyboard") =>
         new InputAction.CallbackContext(phase, value, device);
 
-    static IEnumerable<GameObject> OnScreen() =>
+    public static IEnumerable<GameObject> OnScreen() =>
         SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
 
     static T Find<T>(string name) => OnScreen().Where(g => g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);

@@ -28,8 +28,7 @@ static class Play
 
     public static string Do(params string[] commands) => commands.Aggregate(Game.Show(), (line, command) => Game.Do(command));
 
-    public static GameObject[] Tagged(string tag) => SceneManager.GetActiveScene().GetRootGameObjects()
-        .SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(g => g.tag == tag).ToArray();
+    public static GameObject[] Tagged(string tag) => Game.OnScreen().Where(g => g.tag == tag).ToArray();
 
     public static GameObject Named(string name) => SceneManager.GetActiveScene().GetRootGameObjects().LastOrDefault(g => g.name == name);
 
