@@ -19,6 +19,6 @@ public class DandelionAnimationGestor : MonoBehaviour
     }
     private void GrowSound()
     {
-        FMODUnity.RuntimeManager.PlayOneShot("event:/Foley/GrowPlant", default(Vector3)); 
+        FMODUnity.RuntimeManager.PlayOneShot("event:/Foley/GrowPlant");
     }
 }

@@ -53,7 +53,7 @@ public class MeleeAlly : BaseAlly, TargetWithLifeThatNotifies.IDeathNotifiable
     {
         // Dust and sound play once per attack, however many enemies are hit.
         Instantiate(particleDust, this.transform.position, transform.rotation);
-        FMODUnity.RuntimeManager.PlayOneShot("event:/Foley/MeleePlant", default(Vector3)); 
+        FMODUnity.RuntimeManager.PlayOneShot("event:/Foley/MeleePlant");
         foreach (Animator anim in SpikesAnim)
         {
             anim.SetTrigger("SpikesUp");

@@ -91,7 +91,7 @@ public class RangeAlly : BaseAlly, TargetWithLifeThatNotifies.IDeathNotifiable
             CurrentProjectile = Instantiate(Projectile, ShootPoint.position, direction);
             Destroy(CurrentFakeAttack);
             CurrentFakeAttack = Instantiate(FakeAttack, ShootPoint.position, direction2);
-            FMODUnity.RuntimeManager.PlayOneShot("event:/Foley/PlantShoot", default(Vector3)); 
+            FMODUnity.RuntimeManager.PlayOneShot("event:/Foley/PlantShoot");
             if (CurrentProjectile)
             {
 
