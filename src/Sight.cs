@@ -20,7 +20,7 @@ public class Sight : MonoBehaviour
     void Update()
     {
         // Creemos un circulo.
-        Collider2D[] collidersInSightBuffer = Physics2D.OverlapCircleAll((Vector2)transform.position, sightDistance, targetLayerMask.value);
+        Collider2D[] collidersInSightBuffer = Physics2D.OverlapCircleAll(transform.position, sightDistance, targetLayerMask.value);
         // Filtramos para quitar NO target tags. Esto sirve para que siempre 
         // tengamos a quien atacar.
         collidersInSight.Clear();
