@@ -34,8 +34,7 @@ public class SettingsFmod : MonoBehaviour
     public void SetMasterVolume(float percentage)
     {
         // The saved percentage is passed unchanged as the bus volume.
-        float dB = percentage;
-        Masterbus.setVolume(dB);
+        Masterbus.setVolume(percentage);
 
         // These keys are shared with AudioManager and the settings sliders.
         PlayerPrefs.SetFloat("MasterVolume", percentage);
@@ -44,8 +43,7 @@ public class SettingsFmod : MonoBehaviour
 
     public void SetEffectsVolume(float percentage)
     {
-        float dB = percentage;
-        Effectbus.setVolume(dB);
+        Effectbus.setVolume(percentage);
 
         PlayerPrefs.SetFloat("EffectsVolume", percentage);
         PlayerPrefs.Save();
@@ -53,8 +51,7 @@ public class SettingsFmod : MonoBehaviour
 
     public void SetMusicVolume(float percentage)
     {
-        float dB = percentage;
-        Musicbus.setVolume(dB);
+        Musicbus.setVolume(percentage);
 
         PlayerPrefs.SetFloat("MusicVolume", percentage);
         PlayerPrefs.Save();
